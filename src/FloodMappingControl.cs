@@ -217,8 +217,11 @@ namespace LANNOLOR.FloodMapping.Gui
         {
             #region  refresh result options
             // Clearing DataSource before assigning the same list instance again forces the list
-            // box to rebind. Otherwise the change in list contents would not show.
+            // box to rebind. Otherwise the change in list contents would not show. Refreshing the
+            // list's currency manager keeps its position inside a list that has shrunk, since
+            // Mono selects that position again on rebinding.
             lbOptions.DataSource = null;
+            ((CurrencyManager)BindingContext[resultsOptions]).Refresh();
             lbOptions.DataSource = resultsOptions;
             lbOptions.DisplayMember = "DisplayName";
             #endregion
@@ -227,6 +230,7 @@ namespace LANNOLOR.FloodMapping.Gui
             if (both)
             {
                 lbSelected.DataSource = null;
+                ((CurrencyManager)BindingContext[selectedResults]).Refresh();
                 lbSelected.DataSource = selectedResults;
                 lbSelected.DisplayMember = "DisplayName";
                 // Pfs holds the same list instance as selectedResults, so the add and remove
@@ -768,7 +772,7 @@ namespace LANNOLOR.FloodMapping.Gui
                 if (check)
                 {
                    LaunchEngineWithCommandLine(tempPfsFileName);
-                   // The button stays disabled until the engine reports Terminate, which prevents
+                   // The button stays disabled until the engine reports SimEnd, which prevents
                    // two runs from starting together.
                    btnGenerate.Enabled = false;
                }
@@ -797,15 +801,15 @@ namespace LANNOLOR.FloodMapping.Gui
         private void LaunchEngineWithCommandLine(String pfsFile)
         {
             String engineFile = "LANNOLOR.FloodMapping.Engine.exe";
-            LannolorEngineSimpleLauncher launcher = new LannolorEngineSimpleLauncher(pfsFile, engineFile);
+            EngineLauncher launcher = new EngineLauncher(pfsFile, engineFile);
             launcher.EngineStatusCB += launcher_EngineStatusCB;
             Controller.Launch(launcher);
         }
-        private void launcher_EngineStatusCB(LannolorEngineSimpleLauncher.EngineStatusType type)
+        private void launcher_EngineStatusCB(EngineLauncher.EngineStatusType type)
         {
             switch (type)
             {
-                case LannolorEngineSimpleLauncher.EngineStatusType.Terminate:
+                case EngineLauncher.EngineStatusType.SimEnd:
                     {
                         EnableButton(true);
                         break;
