@@ -17,8 +17,8 @@ namespace LANNOLOR.FloodMapping.Gui
     public class EngineLauncher
     {
         /// <summary>
-        /// Only LogUpdate is raised by this class. The array holds the newly read log lines and is
-        /// empty when nothing was added.
+        /// Only LogUpdate is raised by this class. The array holds the newly read log lines, or the
+        /// message of a failure, and is empty when nothing was added.
         /// </summary>
         public delegate void EngineRTInfoCBDelegate(EngineRTInfoType type, string[] sa);
         public event EngineRTInfoCBDelegate EngineRTInfoCB;
@@ -53,12 +53,12 @@ namespace LANNOLOR.FloodMapping.Gui
         public int ProcessID { get; set; }
         public int UpdateFrequencyMilliSeconds { get; set; }
         /// <summary>
-        /// The value is cast to Process_priority. With no process, reading gives NORMAL and setting
-        /// is ignored, and unknown values are ignored too.
+        /// The value is cast to Process_priority. With no live process, reading gives NORMAL and
+        /// setting is ignored, and unknown values are ignored too.
         /// </summary>
         public int PrcPriority {
             get {
-                if (_EngineProcess == null)
+                if (IsEngineExit)
                 {
                     return (int)Process_priority.NORMAL;
                 }
@@ -91,7 +91,7 @@ namespace LANNOLOR.FloodMapping.Gui
                 }
             }
             set{
-                if (_EngineProcess == null) return;
+                if (IsEngineExit) return;
 
                 switch ((Process_priority)value)
 	            {
@@ -143,6 +143,8 @@ namespace LANNOLOR.FloodMapping.Gui
         static extern uint SuspendThread(IntPtr hThread);
         [DllImport("kernel32.dll")]
         static extern int ResumeThread(IntPtr hThread);
+        [DllImport("kernel32.dll")]
+        static extern bool CloseHandle(IntPtr hObject);
 
         public bool IsEngineRunning { 
             get
@@ -192,10 +194,11 @@ namespace LANNOLOR.FloodMapping.Gui
 
             if (File.Exists(SetupFilePath) == false) return;
 
-            // Restarting hard-kills any live engine and releases its handle before a new monitor
-            // thread starts.
+            // Restarting stops the old monitor thread, hard-kills any live engine and releases its
+            // handle before a new monitor thread starts.
             if (_EngineProcess != null)
             {
+                StopMonitor();
                 End(false);
                 _EngineProcess.Close();
             }
@@ -244,7 +247,8 @@ namespace LANNOLOR.FloodMapping.Gui
         {
             if (_EngineProcess == null || _EngineProcess.HasExited || IsEngineSuspend)
             {
-                IsEngineSuspend = false;
+                // A second call while suspended keeps the flag, so that Resume still runs.
+                if (IsEngineExit) IsEngineSuspend = false;
                 return;
             }
 
@@ -261,6 +265,7 @@ namespace LANNOLOR.FloodMapping.Gui
                  {
                      IsEngineSuspend = false;
                  }
+                 CloseHandle(pOpenThread);
              }
         }
 
@@ -285,6 +290,7 @@ namespace LANNOLOR.FloodMapping.Gui
                 {
                     IsEngineSuspend = true;
                 }
+                CloseHandle(pOpenThread);
             }
         }
 
@@ -360,9 +366,14 @@ namespace LANNOLOR.FloodMapping.Gui
             catch (Exception e)
             {
                 // The runtime re-raises ThreadAbortException at the end of this catch, so after
-                // StopMonitor the ._spi_ cleanup below does not run.
+                // StopMonitor the ._spi_ cleanup below does not run. Any other failure, such as an
+                // engine that cannot start, is passed on as a log line and ends the run, since an
+                // exception left on this thread would end the whole program.
                 if (!(e is ThreadAbortException))
-                    throw e;
+                {
+                    EngineRTInfoCB(EngineRTInfoType.LogUpdate, new[] { e.Message });
+                    EngineStatusCB(EngineStatusType.SimEnd);
+                }
             }
             finally
             {

@@ -276,8 +276,10 @@ namespace LANNOLOR.FloodMapping.Gui
             this.allResults = allResults.ToList();
 
             // River and 2D selections are kept in a single list. The 2D entries are folded into
-            // OneDResultsFile, and from here on that list is the only selection store.
+            // OneDResultsFile once and then cleared, so a reload does not add them again, and from
+            // here on that list is the only selection store.
             Pfs.OneDResultsFile.AddRange(Pfs.TwoDResultsFile);
+            Pfs.TwoDResultsFile.Clear();
             // Drop saved selections whose file and item pair is no longer among the existing
             // result files. This also guarantees that the name-only lookup below always finds a
             // match.
@@ -797,6 +799,7 @@ namespace LANNOLOR.FloodMapping.Gui
                 Pfs.OutputDfs2Name = Path.ChangeExtension(Pfs.OutputFileName, ".dfs2");
                 SyncDataChanges();
             }
+            dialog.Dispose();
         }
         private void LaunchEngineWithCommandLine(String pfsFile)
         {

@@ -28,7 +28,8 @@ namespace LANNOLOR.FloodMapping.Data
         /// </summary>
         public List<OptionItem> OneDResultsFile { get; set; } = new List<OptionItem>();
         /// <summary>
-        /// The 2D results that a saved setup names.
+        /// The 2D results that a saved setup names, until the editor folds them into
+        /// OneDResultsFile.
         /// </summary>
         public List<OptionItem> TwoDResultsFile { get; } = new List<OptionItem>();
 

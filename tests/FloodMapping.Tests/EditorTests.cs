@@ -7,6 +7,7 @@ using Xunit;
 
 using LANNOLOR.FloodMapping.Data;
 using LANNOLOR.FloodMapping.Example;
+using LANNOLOR.FloodMapping.Gui;
 using LANNOLOR.FloodWorkbenchEditor.Data;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -88,6 +89,9 @@ namespace LANNOLOR.FloodMapping.Tests
 
             Assert.Equal(new[] { "river.res11", "flood.dfsu" }, Names(Find<ListBox>("lbSelected")));
             Assert.Equal(new[] { "channel.res1d", "flood.dfs2" }, Names(Find<ListBox>("lbOptions")));
+            // Reopening the setup does not add its saved 2D results a second time.
+            window.Controls.OfType<FloodMappingControl>().Single().SetData();
+            Assert.Equal(new[] { "river.res11", "flood.dfsu" }, Names(Find<ListBox>("lbSelected")));
             Assert.Equal(new[] { "None", "dike.shp" }, Names(Find<ComboBox>("cbDikes")));
             Assert.Equal("dike.shp", pfs.Dike.DisplayName);
             Assert.Equal("buildings.shp", Find<ComboBox>("cbBuildings").Text);

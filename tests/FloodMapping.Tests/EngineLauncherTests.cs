@@ -104,6 +104,45 @@ namespace LANNOLOR.FloodMapping.Tests
             launcher.Start();
             WaitForEnd();
             Assert.Equal((int)Process_priority.BELOW_NORMAL, priority);
+            Assert.Equal((int)Process_priority.NORMAL, launcher.PrcPriority);
+        }
+
+        [Fact]
+        public void SuspendingASuspendedEngineKeepsItSuspended()
+        {
+            bool suspended = false;
+            EngineLauncher launcher = Launcher(running =>
+            {
+                running.IsEngineSuspend = true;
+                running.Suspend();
+                suspended = running.IsEngineSuspend;
+            });
+            launcher.Start();
+            WaitForEnd();
+            Assert.True(suspended);
+        }
+
+        [Fact]
+        public void StartingAgainDuringARunKillsItAndRunsAfresh()
+        {
+            EngineLauncher launcher = Launcher();
+            launcher.Start();
+            Assert.True(started.WaitOne(TimeSpan.FromSeconds(30)));
+            statuses.Clear();
+            launcher.Start();
+            WaitForEnd();
+            Assert.Contains("Progress: 5 of 5", logText.ToString());
+        }
+
+        [Fact]
+        public void AnEngineThatCannotStartIsReportedAndEndsTheRun()
+        {
+            EngineLauncher launcher = Launcher();
+            launcher.Engine = "missing.exe";
+            launcher.Start();
+            Assert.True(ended.WaitOne(TimeSpan.FromSeconds(30)));
+            Assert.Equal(new[] { EngineLauncher.EngineStatusType.SimEnd }, statuses.ToArray());
+            Assert.NotEqual("", logText.ToString());
         }
 
         [Fact]
