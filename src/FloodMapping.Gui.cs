@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.IO;
-using System.Xml.Serialization;
-using System.Data;
 using LANNOLOR.FloodMapping.Data;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Windows.Forms;
 
 
 namespace LANNOLOR.FloodMapping.Gui
@@ -20,7 +16,7 @@ namespace LANNOLOR.FloodMapping.Gui
         /// Only LogUpdate is raised by this class. The array holds the newly read log lines, or the
         /// message of a failure, and is empty when nothing was added.
         /// </summary>
-        public delegate void EngineRTInfoCBDelegate(EngineRTInfoType type, string[] sa);
+        public delegate void EngineRTInfoCBDelegate(EngineRTInfoType type, string[] lines);
         public event EngineRTInfoCBDelegate EngineRTInfoCB;
 
         public enum EngineRTInfoType
@@ -63,31 +59,31 @@ namespace LANNOLOR.FloodMapping.Gui
                     return (int)Process_priority.NORMAL;
                 }
                 else {
-                    Process_priority tmp = Process_priority.IDLE;
+                    Process_priority priority = Process_priority.IDLE;
                     switch (_EngineProcess.PriorityClass)
                     {
                         case ProcessPriorityClass.Idle:
-                            tmp = Process_priority.IDLE;
+                            priority = Process_priority.IDLE;
                             break;
                         case ProcessPriorityClass.BelowNormal:
-                            tmp = Process_priority.BELOW_NORMAL;
+                            priority = Process_priority.BELOW_NORMAL;
                             break;
                         case ProcessPriorityClass.Normal:
-                            tmp = Process_priority.NORMAL;
+                            priority = Process_priority.NORMAL;
                             break;
                         case ProcessPriorityClass.AboveNormal:
-                            tmp = Process_priority.ABOVE_NORMAL;
+                            priority = Process_priority.ABOVE_NORMAL;
                             break;
                         case ProcessPriorityClass.High:
-                            tmp = Process_priority.HIGH;
+                            priority = Process_priority.HIGH;
                             break;
                         case ProcessPriorityClass.RealTime:
-                            tmp = Process_priority.REALTIME;
+                            priority = Process_priority.REALTIME;
                             break;
                         default:
                             break;
                     }
-                    return (int)tmp;
+                    return (int)priority;
                 }
             }
             set{
@@ -298,7 +294,7 @@ namespace LANNOLOR.FloodMapping.Gui
         {
           
             _EngineProcess = null;
-            FileMonitor test=null;
+            FileMonitor logMonitor = null;
             try
             {
 
@@ -309,25 +305,24 @@ namespace LANNOLOR.FloodMapping.Gui
                 if (this.ProcessID == -1)
                 {
 
-                    string engine = this.Engine;
-                    string action = string.Empty;
+                    string arguments = string.Empty;
                     if (ExtraArguments.Count > 0)
                     {
-                        foreach(string i in ExtraArguments)
+                        foreach(string argument in ExtraArguments)
                         {
-                            action = action + i + " ";
+                            arguments = arguments + argument + " ";
                         }
                     }
                    
                     ProcessStartInfo EngineStartInfo = new ProcessStartInfo();
                     EngineStartInfo.CreateNoWindow = true;
                     EngineStartInfo.UseShellExecute = false;
-                    EngineStartInfo.FileName = engine;
+                    EngineStartInfo.FileName = Engine;
                     // Each extra argument is followed by a space, then one more space and the
                     // quoted bare file name. For example, {"-a","-b"} with C:\run\x.cfg gives -a
                     // -b  "x.cfg". The bare name resolves because the working directory is the
                     // setup file's folder.
-                    EngineStartInfo.Arguments = action + " \"" + Path.GetFileName(path)+"\"" ;
+                    EngineStartInfo.Arguments = arguments + " \"" + Path.GetFileName(path)+"\"" ;
                     DirectoryInfo parentdir = Directory.GetParent(path);
                     EngineStartInfo.WorkingDirectory = parentdir.FullName;
                     // Stale files from an earlier run are removed first, so the monitor does not
@@ -348,18 +343,18 @@ namespace LANNOLOR.FloodMapping.Gui
                 // Start. They fire on the monitor thread, so Windows Forms handlers must marshal
                 // to the UI thread.
                 EngineStatusCB(EngineStatusType.SimStart);
-                string[] ss = new string[0];
-                test = new FileMonitor(Path.ChangeExtension(path,".log"));
+                string[] lines;
+                logMonitor = new FileMonitor(Path.ChangeExtension(path,".log"));
                 // WaitForExit with a timeout returns true once the process has exited. The extra
                 // read after the loop picks up lines written between the last poll and the exit.
                 do
                 {
-                    ss = test.ReadFile();
-                    EngineRTInfoCB(EngineRTInfoType.LogUpdate, ss);
+                    lines = logMonitor.ReadFile();
+                    EngineRTInfoCB(EngineRTInfoType.LogUpdate, lines);
                 } while (!_EngineProcess.WaitForExit(this.UpdateFrequencyMilliSeconds));
               
-                ss = test.ReadFile();
-                EngineRTInfoCB(EngineRTInfoType.LogUpdate, ss);
+                lines = logMonitor.ReadFile();
+                EngineRTInfoCB(EngineRTInfoType.LogUpdate, lines);
                 EngineStatusCB(EngineStatusType.SimEnd);
                 File.Delete(Path.ChangeExtension(path,"._kill_"));
             }
@@ -377,9 +372,9 @@ namespace LANNOLOR.FloodMapping.Gui
             }
             finally
             {
-                if (test != null)
+                if (logMonitor != null)
                 {
-                    test.CloseFile();
+                    logMonitor.CloseFile();
                     // This is reset only once the monitor exists, which is after a process was
                     // started or attached.
                     ProcessID = -1;
@@ -415,7 +410,7 @@ namespace LANNOLOR.FloodMapping.Gui
 
         public string[] ReadFile()
         {
-             string[] s = new string[0];
+             string[] lines = new string[0];
             if (fs == null && File.Exists(InputPath))
             {
                 fs = new FileStream(InputPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -426,23 +421,21 @@ namespace LANNOLOR.FloodMapping.Gui
                     StringBuilder strb = new StringBuilder();
                     byte[] buffer = new byte[1024];
                     int read;
-                    while ((read = fs.Read(buffer, 0, 1024)) != 0)
+                    while ((read = fs.Read(buffer, 0, buffer.Length)) != 0)
                     {
                         // ASCII decoding turns bytes above 0x7F into '?'.
-                        ASCIIEncoding asciiEncoding = new ASCIIEncoding();
-                        strb.Append(asciiEncoding.GetString(buffer, 0, read));
-                        buffer = new byte[1024];
+                        strb.Append(Encoding.ASCII.GetString(buffer, 0, read));
                     }
                     if (strb.Length > 0)
                     {
                         // Splitting on '\n' alone keeps '\r' and yields an empty last element
                         // after a trailing newline. For example, "a\r\nb\n" gives ["a\r","b",""].
                         // A line still being written arrives as two pieces across reads.
-                        s = strb.ToString().Split('\n');
+                        lines = strb.ToString().Split('\n');
                     }
             }
 
-            return s;
+            return lines;
        }
 
         public void CloseFile()
