@@ -23,7 +23,7 @@ namespace LANNOLOR.FloodMapping.Gui
         /// <summary>
         /// Text written into the coordinate boxes when no extent can be calculated.
         /// </summary>
-        private string PlaceHolder = string.Format("{0:N2}", 0.00);
+        private string PlaceHolder = 0.0.ToString(NumericFormat);
         private List<OptionItem> allResults;
         private List<OptionItem> resultsOptions;
         private List<OptionItem> selectedResults;
@@ -156,8 +156,7 @@ namespace LANNOLOR.FloodMapping.Gui
             //  check bank as last
             cbUseBank.Checked = useBank;
 
-            int outputMesh = Pfs.OutputMesh;
-            switch (outputMesh)
+            switch (Pfs.OutputMesh)
             {
                 case 1:
                     rb2DResult.Checked = true;
@@ -263,17 +262,16 @@ namespace LANNOLOR.FloodMapping.Gui
         }
         private void UpdateResultsOptions()
         {
-            IEnumerable<OptionItem> allResults = (from river in Controller.Root.RiverResultsList
-                                                  where !string.IsNullOrEmpty(river.FileName) && File.Exists(river.FileName)
-                                                  select new OptionItem { ID = river.ID, FileName = river.FileName, DisplayName = river.DisplayName, ObjectID = river.ObjectID.ToString() })
+            allResults = (from river in Controller.Root.RiverResultsList
+                          where !string.IsNullOrEmpty(river.FileName) && File.Exists(river.FileName)
+                          select new OptionItem { ID = river.ID, FileName = river.FileName, DisplayName = river.DisplayName, ObjectID = river.ObjectID.ToString() })
                           .Union(from grid in Controller.Root.CartesianGridList
                                  where !string.IsNullOrEmpty(grid.FileName) && File.Exists(grid.FileName)
                                  select new OptionItem { ID = grid.ID, FileName = grid.FileName, DisplayName = grid.DisplayName,Item=grid.Item, ObjectID = grid.ObjectID.ToString() })
                           .Union(from mesh in Controller.Root.FlexibleMeshList
                                  where !string.IsNullOrEmpty(mesh.FileName) && File.Exists(mesh.FileName)
-                                 select new OptionItem { ID = mesh.ID, FileName = mesh.FileName, DisplayName = mesh.DisplayName,Item=mesh.Item, ObjectID = mesh.ObjectID.ToString() });
-
-            this.allResults = allResults.ToList();
+                                 select new OptionItem { ID = mesh.ID, FileName = mesh.FileName, DisplayName = mesh.DisplayName,Item=mesh.Item, ObjectID = mesh.ObjectID.ToString() })
+                          .ToList();
 
             // River and 2D selections are kept in a single list. The 2D entries are folded into
             // OneDResultsFile once and then cleared, so a reload does not add them again, and from
@@ -283,19 +281,19 @@ namespace LANNOLOR.FloodMapping.Gui
             // Drop saved selections whose file and item pair is no longer among the existing
             // result files. This also guarantees that the name-only lookup below always finds a
             // match.
-            Pfs.OneDResultsFile.RemoveAll(o => this.allResults.Find(ar => ar.FileName == o.FileName && ar.Item == o.Item) == null);
+            Pfs.OneDResultsFile.RemoveAll(o => allResults.Find(ar => ar.FileName == o.FileName && ar.Item == o.Item) == null);
             foreach (OptionItem item in Pfs.OneDResultsFile)
             {
                 // The match is by FileName alone, so every item of one file takes the first
                 // matching entry's display name, ID and ObjectID.
-                OptionItem one = this.allResults.Find(ar => ar.FileName == item.FileName);
-                item.DisplayName = one.DisplayName;
-                item.ID = one.ID;
-                item.ObjectID = one.ObjectID;
+                OptionItem match = allResults.Find(ar => ar.FileName == item.FileName);
+                item.DisplayName = match.DisplayName;
+                item.ID = match.ID;
+                item.ObjectID = match.ObjectID;
             }
 
             selectedResults = Pfs.OneDResultsFile;
-            resultsOptions = new List<OptionItem>(this.allResults);
+            resultsOptions = new List<OptionItem>(allResults);
             foreach (OptionItem selected in selectedResults)
             {
                 // Available options are filtered by display name, not by file. Two results that
@@ -327,7 +325,7 @@ namespace LANNOLOR.FloodMapping.Gui
                     if (dike != null)
                         Pfs.Dike = dike;
                 }
-                DikesPfs tmpDike = Pfs.Dike;
+                DikesPfs savedDike = Pfs.Dike;
 
                 #region set dikes data source
 
@@ -339,9 +337,9 @@ namespace LANNOLOR.FloodMapping.Gui
                 // Reselect by ID only when the item still exists. Otherwise select the first
                 // entry, which is the sentinel, and store it too, so that Pfs never keeps a dike
                 // that is no longer listed.
-                if (!string.IsNullOrEmpty(tmpDike.ID) && dikesListNew.Find(dike => dike.ID == tmpDike.ID) != null)
+                if (!string.IsNullOrEmpty(savedDike.ID) && dikesListNew.Find(dike => dike.ID == savedDike.ID) != null)
                 {
-                    cbDikes.SelectedItem = tmpDike;
+                    cbDikes.SelectedItem = savedDike;
                 }
                 else if (dikesListNew.Count > 0)
                 {
@@ -365,7 +363,7 @@ namespace LANNOLOR.FloodMapping.Gui
                         Pfs.Building = building;
                 }
 
-                BuildingsPfs tmpBuilding = Pfs.Building;
+                BuildingsPfs savedBuilding = Pfs.Building;
 
                 #region set buildings data source
 
@@ -378,9 +376,9 @@ namespace LANNOLOR.FloodMapping.Gui
                 // If the saved building is gone, select the first available one. With no files at
                 // all, store an empty object so that later reads of FileName and ID do not see a
                 // stale entry.
-                if (!string.IsNullOrEmpty(tmpBuilding.ID) && buildings.Find(build => build.ID == tmpBuilding.ID) != null)
+                if (!string.IsNullOrEmpty(savedBuilding.ID) && buildings.Find(build => build.ID == savedBuilding.ID) != null)
                 {
-                    cbBuildings.SelectedItem = tmpBuilding;
+                    cbBuildings.SelectedItem = savedBuilding;
                 }
                 else if (buildings.Count > 0)
                 {
@@ -404,7 +402,7 @@ namespace LANNOLOR.FloodMapping.Gui
                         Pfs.Areas = area;
                 }
 
-                AdditionalFloodedAreaPfs tmpArea = Pfs.Areas;
+                AdditionalFloodedAreaPfs savedArea = Pfs.Areas;
 
                 #region set storage area data source
 
@@ -415,9 +413,9 @@ namespace LANNOLOR.FloodMapping.Gui
                 #endregion
 
                 // Same fallback as buildings: saved ID, then the first area, then an empty object.
-                if (!string.IsNullOrEmpty(tmpArea.ID) && areas.Find(area => area.ID == tmpArea.ID) != null)
+                if (!string.IsNullOrEmpty(savedArea.ID) && areas.Find(area => area.ID == savedArea.ID) != null)
                 {
-                    cbAddAreas.SelectedItem = tmpArea;
+                    cbAddAreas.SelectedItem = savedArea;
                 }
                 else if (areas.Count > 0)
                 {
@@ -473,7 +471,7 @@ namespace LANNOLOR.FloodMapping.Gui
                 {
                     rb2DResult.Checked = true;
                 }
-                OptionItem tmpBathy = Pfs.BathySelected;
+                OptionItem savedBathy = Pfs.BathySelected;
 
                 #region set bathymetry data source
 
@@ -482,12 +480,12 @@ namespace LANNOLOR.FloodMapping.Gui
                 cbBathymatry.DisplayMember = "DisplayName";
                 // Swap the saved object for the instance from the new list, matched by display
                 // name, so that setting SelectedItem finds it in the combo box.
-                tmpBathy = bathyOptions.Find(g => g.DisplayName == tmpBathy.DisplayName);
+                savedBathy = bathyOptions.Find(g => g.DisplayName == savedBathy.DisplayName);
                 #endregion
 
-                if (tmpBathy != null && !string.IsNullOrEmpty(tmpBathy.DisplayName))
+                if (savedBathy != null && !string.IsNullOrEmpty(savedBathy.DisplayName))
                 {
-                    cbBathymatry.SelectedItem = tmpBathy;
+                    cbBathymatry.SelectedItem = savedBathy;
                 }
                 else if (bathyOptions.Count() > 0)
                 {
@@ -535,7 +533,7 @@ namespace LANNOLOR.FloodMapping.Gui
                     cbUseBank.Enabled = false;
                     cbUseBank.Checked = false;
                 }
-                Pfs.Dike = (DikesPfs)cbDikes.SelectedItem;
+                Pfs.Dike = selectedDike;
 
                 SyncDataChanges();
             }
@@ -768,12 +766,12 @@ namespace LANNOLOR.FloodMapping.Gui
                 // The setup is saved next to the output with a .pfs extension. For example,
                 // flood.dfsu gives flood.pfs in the same folder, and the engine only starts if
                 // that file exists afterwards.
-                String tempPfsFileName = Path.ChangeExtension(Pfs.OutputFileName, ".pfs");
-                Pfs.Save(tempPfsFileName);
-                check = File.Exists(tempPfsFileName);
+                String pfsFileName = Path.ChangeExtension(Pfs.OutputFileName, ".pfs");
+                Pfs.Save(pfsFileName);
+                check = File.Exists(pfsFileName);
                 if (check)
                 {
-                   LaunchEngineWithCommandLine(tempPfsFileName);
+                   LaunchEngineWithCommandLine(pfsFileName);
                    // The button stays disabled until the engine reports SimEnd, which prevents
                    // two runs from starting together.
                    btnGenerate.Enabled = false;
@@ -904,8 +902,8 @@ namespace LANNOLOR.FloodMapping.Gui
             {                
                 foreach (Object s in selectedItems)
                 {
-                    int c = selectedResults.FindAll(sr => sr.Item == 0).Count();
-                    int cs = selectedResults.Count - c;
+                    int riverCount = selectedResults.FindAll(sr => sr.Item == 0).Count();
+                    int twoDCount = selectedResults.Count - riverCount;
                     OptionItem item = s as OptionItem;
                     #region check Add btn.Enable
                     // The Add button is enabled by the kind of the last selected option: only one
@@ -913,22 +911,22 @@ namespace LANNOLOR.FloodMapping.Gui
                     // once any river is selected, and a 2D option once any 2D result is selected.
                     if (item.Item == 0)
                     {
-                        if (c > 0)
+                        if (riverCount > 0)
                         {
                             btnAdd.Enabled = false;
                         }
-                        else if (c == 0)
+                        else if (riverCount == 0)
                         {
                             btnAdd.Enabled = true;
                         }
                     }
                     else if(item.Item > 0)
                     {
-                        if (cs == 0) 
+                        if (twoDCount == 0) 
                         {
                             btnAdd.Enabled = true;
                         }
-                        else if (cs > 0)
+                        else if (twoDCount > 0)
                         {
                             btnAdd.Enabled = false;
                         }
