@@ -1,9 +1,7 @@
-using System.Windows.Forms;
 using System.ComponentModel;
 
 using LANNOLOR.SetupEditorEx.Gui;
 using LANNOLOR.FloodWorkbenchEditor.Gui;
-using LANNOLOR.FloodWorkbenchEditor.Data;
 using LANNOLOR.FloodMapping.Data;
 
 namespace LANNOLOR.FloodMapping.Gui
@@ -11,7 +9,7 @@ namespace LANNOLOR.FloodMapping.Gui
     /// <summary>
     /// PropertyControl for FloodMappingPfs
     /// </summary>
-    public class FloodMappingPropertyControl : LANNOLOR.FloodWorkbenchEditor.Gui.PropertyControlBase
+    public class FloodMappingPropertyControl : PropertyControlBase
     {
         #region Private fields
         private IContainer components;
@@ -19,26 +17,26 @@ namespace LANNOLOR.FloodMapping.Gui
         /// Captions are read from the FloodMappingControl resources, so this panel uses the same
         /// labels as the editor's group boxes and check boxes.
         /// </summary>
-        private string sResult = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbResults.Text");
-        private string sBathymetry = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbBathymetry.Text");
-        private string sDike = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbDikes.Text");
-        private string sBuilding = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbBuildings.Text");
-        private string sAddArea = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbAddAreas.Text");
+        private string sResult = Util.GetResourceString(typeof(FloodMappingControl), "gbResults.Text");
+        private string sBathymetry = Util.GetResourceString(typeof(FloodMappingControl), "gbBathymetry.Text");
+        private string sDike = Util.GetResourceString(typeof(FloodMappingControl), "gbDikes.Text");
+        private string sBuilding = Util.GetResourceString(typeof(FloodMappingControl), "gbBuildings.Text");
+        private string sAddArea = Util.GetResourceString(typeof(FloodMappingControl), "gbAddAreas.Text");
         /// <summary>
         /// The same caption is used for the "use" row under buildings and under extra storage
         /// areas.
         /// </summary>
-        private string sUse = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "cbUseBuilding.Text");
-        private string sUseDikes = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "cbUseBank.Text");
-        private string sMesh = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "lblMesh.Text");
-        private string sFrom2D = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "rb2DResult.Text");
-        private string sFromBathy = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "rbBathy.Text");
-        private string sCustomized = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "rbCustomized.Text");
-        private string sMaxArea = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "lblElementArea.Text");
-        private string sMaxNodes = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "lblNodes.Text");
-        private string sMapArea = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbMapArea.Text");
-        private string sOutputFile = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "gbOutput.Text");
-        private string sOutputDfs2 = LANNOLOR.FloodWorkbenchEditor.Gui.Util.GetResourceString(typeof(FloodMappingControl), "cbOutputDfs2.Text");
+        private string sUse = Util.GetResourceString(typeof(FloodMappingControl), "cbUseBuilding.Text");
+        private string sUseDikes = Util.GetResourceString(typeof(FloodMappingControl), "cbUseBank.Text");
+        private string sMesh = Util.GetResourceString(typeof(FloodMappingControl), "lblMesh.Text");
+        private string sFrom2D = Util.GetResourceString(typeof(FloodMappingControl), "rb2DResult.Text");
+        private string sFromBathy = Util.GetResourceString(typeof(FloodMappingControl), "rbBathy.Text");
+        private string sCustomized = Util.GetResourceString(typeof(FloodMappingControl), "rbCustomized.Text");
+        private string sMaxArea = Util.GetResourceString(typeof(FloodMappingControl), "lblElementArea.Text");
+        private string sMaxNodes = Util.GetResourceString(typeof(FloodMappingControl), "lblNodes.Text");
+        private string sMapArea = Util.GetResourceString(typeof(FloodMappingControl), "gbMapArea.Text");
+        private string sOutputFile = Util.GetResourceString(typeof(FloodMappingControl), "gbOutput.Text");
+        private string sOutputDfs2 = Util.GetResourceString(typeof(FloodMappingControl), "cbOutputDfs2.Text");
 
         /// <summary>
         /// This label is not read from resources, so it stays the same in every language.
@@ -206,13 +204,13 @@ namespace LANNOLOR.FloodMapping.Gui
             {
                 // An OutputMesh of 1 shows the 2D result caption and 2 the bathymetry caption. Any
                 // other value, including 0 or a negative, shows the customized caption.
-                string s =  (Pfs.OutputMesh == 1)? sFrom2D: (Pfs.OutputMesh == 2)? sFromBathy: sCustomized;
+                string meshCaption =  (Pfs.OutputMesh == 1)? sFrom2D: (Pfs.OutputMesh == 2)? sFromBathy: sCustomized;
                 // Numbering restarts here, so the mesh, map area and output rows always get Tag1
                 // 1001 to 1009, whatever the number of result files. The rows above shift with the
                 // count of OneDResultsFile entries.
                 i = 1000;
                 
-                item = lannolorSePropertyGrid.Item.Add(sMesh, s, true, caption, s, true);
+                item = lannolorSePropertyGrid.Item.Add(sMesh, meshCaption, true, caption, meshCaption, true);
                 item.Tag1 = ++i;
                 item.Tag2 = Pfs;
 
