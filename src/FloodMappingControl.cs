@@ -193,7 +193,7 @@ namespace LANNOLOR.FloodMapping.Gui
                     selectedResults.Add((OptionItem)o);
                 }
 
-                RefreshListBoxs(true);
+                RefreshListBoxes(true);
             }
         }
 
@@ -208,11 +208,11 @@ namespace LANNOLOR.FloodMapping.Gui
                     resultsOptions.Add((OptionItem)o);
                 }
 
-                RefreshListBoxs(true);
+                RefreshListBoxes(true);
             }
         }
 
-        private void RefreshListBoxs(bool both)
+        private void RefreshListBoxes(bool both)
         {
             #region  refresh result options
             // Clearing DataSource before assigning the same list instance again forces the list
@@ -301,7 +301,7 @@ namespace LANNOLOR.FloodMapping.Gui
                 resultsOptions.RemoveAll(r => r.DisplayName == selected.DisplayName);
             }
 
-            RefreshListBoxs(true);
+            RefreshListBoxes(true);
         }
         private void UpdateDikesOptions()
         {
@@ -394,10 +394,10 @@ namespace LANNOLOR.FloodMapping.Gui
             if (Controller != null)
             {
                 List<AdditionalFloodedAreaPfs> areas = Controller.Root.AdditionalFloodedAreaList.FindAll(area => !string.IsNullOrEmpty(area.FileName) && File.Exists(area.FileName));
-                if (!string.IsNullOrEmpty(Pfs.StoreageAreasFileName))
+                if (!string.IsNullOrEmpty(Pfs.StorageAreasFileName))
                 {
-                    AdditionalFloodedAreaPfs area = areas.Find(l => l.FileName == Pfs.StoreageAreasFileName);
-                    Pfs.StoreageAreasFileName = string.Empty;
+                    AdditionalFloodedAreaPfs area = areas.Find(l => l.FileName == Pfs.StorageAreasFileName);
+                    Pfs.StorageAreasFileName = string.Empty;
                     if (area != null)
                         Pfs.Areas = area;
                 }

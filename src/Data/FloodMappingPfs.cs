@@ -46,7 +46,7 @@ namespace LANNOLOR.FloodMapping.Data
         public bool UseBuildings { get; set; }
 
         public AdditionalFloodedAreaPfs Areas { get; set; }
-        public string StoreageAreasFileName { get; set; } = string.Empty;
+        public string StorageAreasFileName { get; set; } = string.Empty;
         public bool UseStorageAreas { get; set; }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace LANNOLOR.FloodMapping.Tests
                 saved.TwoDResultsFile.Add(new OptionItem { FileName = Sample("results/flood.dfsu"), Item = 1 });
                 saved.DikesFileName = Sample("dikes/dike.shp");
                 saved.BuildingsFileName = Sample("buildings/buildings.shp");
-                saved.StoreageAreasFileName = Sample("areas/storage.shp");
+                saved.StorageAreasFileName = Sample("areas/storage.shp");
                 saved.BathymetryFileName = Sample("bathymetry/terrain.dfsu");
             });
 
@@ -97,7 +97,7 @@ namespace LANNOLOR.FloodMapping.Tests
             Assert.Equal("buildings.shp", Find<ComboBox>("cbBuildings").Text);
             Assert.Equal("storage.shp", pfs.Areas.DisplayName);
             Assert.Equal("terrain.dfsu", Find<ComboBox>("cbBathymatry").Text);
-            Assert.Equal("", pfs.DikesFileName + pfs.BuildingsFileName + pfs.StoreageAreasFileName + pfs.BathymetryFileName);
+            Assert.Equal("", pfs.DikesFileName + pfs.BuildingsFileName + pfs.StorageAreasFileName + pfs.BathymetryFileName);
             Assert.Equal("WGS_1984_UTM_Zone_32N_Trans...", Find<Label>("lblProjection").Text);
             Assert.Equal("WGS_1984_UTM_Zone_32N_Transverse_Mercator", pfs.ProjString);
 
