@@ -338,13 +338,15 @@ namespace LANNOLOR.FloodMapping.Gui
                     _EngineProcess = Process.GetProcessById(ProcessID);
                 }
                 if (_EngineProcess == null) return;
+                // The monitor exists before ProcessID takes the engine's id, so a restart that
+                // stops this thread at any later point still finds ProcessID reset to -1.
+                logMonitor = new FileMonitor(Path.ChangeExtension(path,".log"));
                 ProcessID = _EngineProcess.Id;
                 // Both events are raised without a null check, so each needs a handler before
                 // Start. They fire on the monitor thread, so Windows Forms handlers must marshal
                 // to the UI thread.
                 EngineStatusCB(EngineStatusType.SimStart);
                 string[] lines;
-                logMonitor = new FileMonitor(Path.ChangeExtension(path,".log"));
                 // WaitForExit with a timeout returns true once the process has exited. The extra
                 // read after the loop picks up lines written between the last poll and the exit.
                 do

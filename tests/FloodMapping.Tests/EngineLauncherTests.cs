@@ -125,7 +125,9 @@ namespace LANNOLOR.FloodMapping.Tests
         [Fact]
         public void StartingAgainDuringARunKillsItAndRunsAfresh()
         {
-            EngineLauncher launcher = Launcher();
+            // The first run lingers in its SimStart handler, so the restart stops its monitor there.
+            int runs = 0;
+            EngineLauncher launcher = Launcher(running => { if (runs++ == 0) { started.Set(); Thread.Sleep(2000); } });
             launcher.Start();
             Assert.True(started.WaitOne(TimeSpan.FromSeconds(30)));
             statuses.Clear();
@@ -156,7 +158,8 @@ namespace LANNOLOR.FloodMapping.Tests
                 launcher.Start();
                 WaitForEnd();
                 Assert.Contains("Progress: 5 of 5", logText.ToString());
-                Assert.Equal(-1, launcher.ProcessID);
+                // The monitor thread resets ProcessID after it raises SimEnd.
+                Assert.True(SpinWait.SpinUntil(() => launcher.ProcessID == -1, TimeSpan.FromSeconds(30)));
             }
         }
 
